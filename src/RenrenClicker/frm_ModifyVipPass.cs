@@ -221,7 +221,8 @@ namespace RenrenClicker
                 else
                 {
                     MessageBox.Show(strArray[1], "成功提示");
-                    this.pcode.SetEnabledWithDelegate(this, false);
+                    // Mono ignores Close on a disabled form; hiding ends the dialog.
+                    this.pcode.SetVisibleWithDelegate(this, false);
                 }
             }
         }
