@@ -21,8 +21,7 @@ namespace RenrenClicker
 
         public string getCityWeather()
         {
-            string city = this.getCityName();
-            return (city == "") ? "" : this.pcode.Transfer(WEATHERURL + "?city=" + HttpUtility.UrlEncode(city), "", "GET", "", null, Encoding.UTF8);
+            return this.pcode.Transfer(WEATHERURL + "?city=" + HttpUtility.UrlEncode(this.getCityName()), "", "GET", "", null, Encoding.UTF8);
         }
     }
 }
