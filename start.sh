@@ -20,5 +20,5 @@ cat > $bin/RenrenClicker.local.config <<CONFIG
   <add key="WEATHERURL" value="$url/weather.aspx" />
 </appSettings>
 CONFIG
-sleep 1
+until (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do sleep 0.2; done
 mono $bin/RenrenClicker.exe
