@@ -44,11 +44,6 @@ namespace StubServer
             thread.Start();
         }
 
-        public void Stop()
-        {
-            this.listener.Close();
-        }
-
         // VIP membership is bought; only a caller of this stand-in (a test) makes one.
         public void MakeVip(string userId, string passWord)
         {
