@@ -3,6 +3,7 @@ namespace RenrenClicker
     using System;
     using System.ComponentModel;
     using System.Drawing;
+    using System.Security.Cryptography;
     using System.Text;
     using System.Threading;
     using System.Windows.Forms;
@@ -38,6 +39,17 @@ namespace RenrenClicker
             this.txt_login_userName.Text = str;
             if ((str2 != "") && (str3 == "1"))
             {
+                // The password is kept protected for this Windows user; one saved in the clear before reads as it is.
+                try
+                {
+                    str2 = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(str2), null, DataProtectionScope.CurrentUser));
+                }
+                catch (FormatException)
+                {
+                }
+                catch (CryptographicException)
+                {
+                }
                 this.txt_login_passWord.Text = str2;
                 this.check_login_autoLogin.Checked = true;
             }
@@ -185,6 +197,7 @@ namespace RenrenClicker
 
         private void label_login_submit_Click(object sender, EventArgs e)
         {
+            this.label_login_submit.Enabled = false;
             Thread thread = new Thread(new ThreadStart(this.UserLogin)) {
                 ApartmentState = ApartmentState.STA,
                 IsBackground = true,
@@ -247,6 +260,7 @@ namespace RenrenClicker
             if ((userId == "") || (passWord == ""))
             {
                 MessageBox.Show("登录帐号或密码不能为空！", "错误提示");
+                this.pcode.SetEnabledWithDelegate(this.label_login_submit, true);
             }
             else
             {
@@ -273,6 +287,7 @@ namespace RenrenClicker
                     }
                     if (!PubCode.isRegistered)
                     {
+                        this.pcode.SetEnabledWithDelegate(this.label_login_submit, true);
                         return;
                     }
                 }
@@ -282,7 +297,7 @@ namespace RenrenClicker
                     if (this.check_login_autoLogin.Checked)
                     {
                         this.pcode.WriteToRegistry(@"ClickAider\User\", "userName", userId);
-                        this.pcode.WriteToRegistry(@"ClickAider\User\", "passWord", passWord);
+                        this.pcode.WriteToRegistry(@"ClickAider\User\", "passWord", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(passWord), null, DataProtectionScope.CurrentUser)));
                         this.pcode.WriteToRegistry(@"ClickAider\User\", "autoLogin", "1");
                     }
                     else

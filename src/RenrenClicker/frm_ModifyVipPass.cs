@@ -5,6 +5,7 @@ namespace RenrenClicker
     using System.Drawing;
     using System.Text;
     using System.Threading;
+    using System.Web;
     using System.Windows.Forms;
     using XPCtrl;
 
@@ -204,7 +205,7 @@ namespace RenrenClicker
             string str2 = this.txt_vipPass.Text;
             string str3 = this.txt_newVipPass.Text;
             this.pcode.SetEnabledWithDelegate(this.label_vip_submit, false);
-            string str4 = this.pcode.Transfer(PubCode.APIURL + "?Action=ModifyVipPass&userId=" + str + "&passWord=" + str2 + "&newPassWord=" + str3, "", "GET", "", null, Encoding.UTF8);
+            string str4 = this.pcode.Transfer(PubCode.APIURL + "?Action=ModifyVipPass&userId=" + HttpUtility.UrlEncode(str) + "&passWord=" + HttpUtility.UrlEncode(str2) + "&newPassWord=" + HttpUtility.UrlEncode(str3), "", "GET", "", null, Encoding.UTF8);
             if (str4 == "")
             {
                 MessageBox.Show("服务器连接失败，请重试！", "错误提示");
@@ -213,14 +214,14 @@ namespace RenrenClicker
             else
             {
                 string[] strArray = str4.Split(new char[] { '#' });
-                if (strArray[0] == "false")
+                if (strArray[0] != "true")
                 {
-                    MessageBox.Show(strArray[1], "错误提示");
+                    MessageBox.Show(strArray[strArray.Length - 1], "错误提示");
                     this.pcode.SetEnabledWithDelegate(this.label_vip_submit, true);
                 }
                 else
                 {
-                    MessageBox.Show(strArray[1], "成功提示");
+                    MessageBox.Show(strArray[strArray.Length - 1], "成功提示");
                     // Mono ignores Close on a disabled form; hiding ends the dialog.
                     this.pcode.SetVisibleWithDelegate(this, false);
                 }

@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -76,6 +77,11 @@ namespace RenrenClicker.Tests
                 Assert.Equal("demo@renren.example", Ui.Get<TextBox>(login, "txt_login_userName").Text);
                 Assert.Equal("demo123", Ui.Get<TextBox>(login, "txt_login_passWord").Text);
                 Assert.True(Ui.Get<CheckBox>(login, "check_login_autoLogin").Checked);
+            }
+            pcode.WriteToRegistry(@"ClickAider\User\", "passWord", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes("demo123"), null, DataProtectionScope.CurrentUser)));
+            using (frm_LoginUser login = new frm_LoginUser())
+            {
+                Assert.Equal("demo123", Ui.Get<TextBox>(login, "txt_login_passWord").Text);
             }
             pcode.WriteToRegistry(@"ClickAider\User\", "autoLogin", "0");
             using (frm_LoginUser login = new frm_LoginUser())
@@ -150,12 +156,17 @@ namespace RenrenClicker.Tests
             Assert.Equal("请输入VIP原始密码！", Ui.Answer(() => Ui.Raise(form, "label_vip_submit_Click")));
             Ui.Get<TextBox>(form, "txt_vipPass").Text = "wrong";
             Assert.Equal("请输入VIP新密码！", Ui.Answer(() => Ui.Raise(form, "label_vip_submit_Click")));
-            Ui.Get<TextBox>(form, "txt_newVipPass").Text = "new-pass";
+            Ui.Get<TextBox>(form, "txt_newVipPass").Text = "new&pass";
             Assert.Equal("VIP账号或原始密码错误！", Ui.Answer(() => Ui.Raise(form, "label_vip_submit_Click")));
+            string api = PubCode.APIURL;
+            PubCode.APIURL = PubCode.UPDATEFILES;
+            Assert.StartsWith("<?xml", Ui.Answer(() => Ui.Raise(form, "label_vip_submit_Click")));
+            Assert.True(Ui.PumpUntil(() => Ui.Get<Label>(form, "label_vip_submit").Enabled));
+            PubCode.APIURL = api;
             Ui.Get<TextBox>(form, "txt_vipPass").Text = "old-pass";
             Assert.Equal("VIP密码修改成功！", Ui.Answer(() => Ui.Raise(form, "label_vip_submit_Click")));
             Assert.True(Ui.PumpUntil(() => !form.Visible));
-            Assert.StartsWith("true#", new PubCode().Transfer(PubCode.APIURL + "?Action=VipLogin&userId=300001&passWord=new-pass", "", "GET", "", null, Encoding.UTF8));
+            Assert.StartsWith("true#", new PubCode().Transfer(PubCode.APIURL + "?Action=VipLogin&userId=300001&passWord=new%26pass", "", "GET", "", null, Encoding.UTF8));
         }
 
         [Fact]
