@@ -141,8 +141,8 @@ namespace RenrenClicker
 
         public bool AgentLogin()
         {
-            string str = this.Transfer(APIURL + "?Action=AgentLogin&version=" + currentVersion, "", "GET", "", null, Encoding.UTF8);
-            return str.Split(new char[] { '#' })[0] == "true";
+            string reply = this.Transfer(APIURL + "?Action=AgentLogin&version=" + currentVersion, "", "GET", "", null, Encoding.UTF8);
+            return reply.Split(new char[] { '#' })[0] == "true";
         }
     }
 }

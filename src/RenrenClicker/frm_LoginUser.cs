@@ -31,18 +31,18 @@ namespace RenrenClicker
             this.panel_Main.Anchor = AnchorStyles.None;
             this.pcode.DrawText(this.txt_login_userName, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 0x73, 70, 0xba, 0x18, "用户邮箱/手机号/用户名", this.panel_Main);
             this.pcode.DrawText(this.txt_login_passWord, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 0x73, 110, 0xba, 0x18, "", this.panel_Main);
-            this.txt_login_userName.Click += new EventHandler(this.text_login_userName_Click);
+            this.txt_login_userName.Click += new EventHandler(this.txt_login_userName_Click);
             this.txt_login_passWord.PasswordChar = '●';
-            string str = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "userName");
-            string str2 = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "passWord");
-            string str3 = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "autoLogin");
-            this.txt_login_userName.Text = str;
-            if ((str2 != "") && (str3 == "1"))
+            string userName = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "userName");
+            string passWord = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "passWord");
+            string autoLogin = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "autoLogin");
+            this.txt_login_userName.Text = userName;
+            if ((passWord != "") && (autoLogin == "1"))
             {
                 // The password is kept protected for this Windows user; one saved in the clear before reads as it is.
                 try
                 {
-                    str2 = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(str2), null, DataProtectionScope.CurrentUser));
+                    passWord = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(passWord), null, DataProtectionScope.CurrentUser));
                 }
                 catch (FormatException)
                 {
@@ -50,7 +50,7 @@ namespace RenrenClicker
                 catch (CryptographicException)
                 {
                 }
-                this.txt_login_passWord.Text = str2;
+                this.txt_login_passWord.Text = passWord;
                 this.check_login_autoLogin.Checked = true;
             }
         }
@@ -245,7 +245,7 @@ namespace RenrenClicker
             ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid);
         }
 
-        private void text_login_userName_Click(object sender, EventArgs e)
+        private void txt_login_userName_Click(object sender, EventArgs e)
         {
             if (this.txt_login_userName.Text == "用户邮箱/手机号/用户名")
             {
@@ -264,20 +264,20 @@ namespace RenrenClicker
             }
             else
             {
-                bool flag = false;
-                string str3 = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\", "lastVeryCode");
-                if (str3 != "")
+                bool checkRegistration = false;
+                string lastVeryCode = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\", "lastVeryCode");
+                if (lastVeryCode != "")
                 {
-                    if (DateTime.Now.Subtract(DateTime.Parse(str3)).TotalMinutes >= 5)
+                    if (DateTime.Now.Subtract(DateTime.Parse(lastVeryCode)).TotalMinutes >= 5)
                     {
-                        flag = true;
+                        checkRegistration = true;
                     }
                 }
                 else
                 {
-                    flag = true;
+                    checkRegistration = true;
                 }
-                if (flag)
+                if (checkRegistration)
                 {
                     if (!PubCode.isRegistered)
                     {
@@ -305,8 +305,8 @@ namespace RenrenClicker
                         this.pcode.WriteToRegistry(@"ClickAider\User\", "passWord", "");
                         this.pcode.WriteToRegistry(@"ClickAider\User\", "autoLogin", "0");
                     }
-                    string str4 = this.pcode.Transfer(PubCode.APIURL + "?Action=CheckVip&userId=" + PubCode.currentUserId, "", "GET", "", null, Encoding.UTF8);
-                    if (str4 == "")
+                    string reply = this.pcode.Transfer(PubCode.APIURL + "?Action=CheckVip&userId=" + PubCode.currentUserId, "", "GET", "", null, Encoding.UTF8);
+                    if (reply == "")
                     {
                         MessageBox.Show("服务器连接失败，请重试！", "错误提示");
                         this.pcode.SetEnabledWithDelegate(this.label_login_submit, true);
@@ -314,8 +314,8 @@ namespace RenrenClicker
                     }
                     else
                     {
-                        string[] strArray = str4.Split(new char[] { '#' });
-                        if (strArray[0] == "true")
+                        string[] parts = reply.Split(new char[] { '#' });
+                        if (parts[0] == "true")
                         {
                             PubCode.userType = "VIP";
                             if (!PubCode.isVipLogin)

@@ -12,7 +12,7 @@ namespace RenrenClicker
     public class frm_ModifyVipPass : Form
     {
         private IContainer components = null;
-        private Label label1;
+        private Label label_newPassWord;
         private Label label_id;
         private Label label_passWord;
         private Label label_vip_submit;
@@ -55,7 +55,7 @@ namespace RenrenClicker
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(frm_ModifyVipPass));
             this.panel_Main = new Panel();
-            this.label1 = new Label();
+            this.label_newPassWord = new Label();
             this.label_id = new Label();
             this.link_extendVip = new LinkLabel();
             this.label_vip_submit = new Label();
@@ -63,7 +63,7 @@ namespace RenrenClicker
             this.panel_Main.SuspendLayout();
             base.SuspendLayout();
             this.panel_Main.BackColor = Color.FromArgb(240, 245, 248);
-            this.panel_Main.Controls.Add(this.label1);
+            this.panel_Main.Controls.Add(this.label_newPassWord);
             this.panel_Main.Controls.Add(this.label_id);
             this.panel_Main.Controls.Add(this.link_extendVip);
             this.panel_Main.Controls.Add(this.label_vip_submit);
@@ -75,13 +75,13 @@ namespace RenrenClicker
             this.panel_Main.Size = new Size(372, 146);
             this.panel_Main.TabIndex = 8;
             this.panel_Main.Paint += new PaintEventHandler(this.panel_Border_Paint);
-            this.label1.AutoSize = true;
-            this.label1.Font = new Font("Microsoft Sans Serif", 14f, FontStyle.Regular, GraphicsUnit.Pixel);
-            this.label1.Location = new Point(25, 88);
-            this.label1.Name = "label1";
-            this.label1.Size = new Size(103, 17);
-            this.label1.TabIndex = 12;
-            this.label1.Text = "您的VIP新密码:";
+            this.label_newPassWord.AutoSize = true;
+            this.label_newPassWord.Font = new Font("Microsoft Sans Serif", 14f, FontStyle.Regular, GraphicsUnit.Pixel);
+            this.label_newPassWord.Location = new Point(25, 88);
+            this.label_newPassWord.Name = "label_newPassWord";
+            this.label_newPassWord.Size = new Size(103, 17);
+            this.label_newPassWord.TabIndex = 12;
+            this.label_newPassWord.Text = "您的VIP新密码:";
             this.label_id.AutoSize = true;
             this.label_id.Location = new Point(39, 24);
             this.label_id.Name = "label_id";
@@ -129,13 +129,13 @@ namespace RenrenClicker
             base.Name = "frm_ModifyVipPass";
             base.StartPosition = FormStartPosition.CenterParent;
             this.Text = "修改VIP密码";
-            base.EnabledChanged += new EventHandler(this.frm_LoginVip_EnabledChanged);
+            base.EnabledChanged += new EventHandler(this.frm_ModifyVipPass_EnabledChanged);
             this.panel_Main.ResumeLayout(false);
             this.panel_Main.PerformLayout();
             base.ResumeLayout(false);
         }
 
-        private void frm_LoginVip_EnabledChanged(object sender, EventArgs e)
+        private void frm_ModifyVipPass_EnabledChanged(object sender, EventArgs e)
         {
             if (!base.Enabled)
             {
@@ -174,18 +174,18 @@ namespace RenrenClicker
 
         private void label_vip_submit_Click(object sender, EventArgs e)
         {
-            string str = this.txt_vipId.Text;
-            string str2 = this.txt_vipPass.Text;
-            string str3 = this.txt_newVipPass.Text;
-            if (str == "")
+            string vipId = this.txt_vipId.Text;
+            string passWord = this.txt_vipPass.Text;
+            string newPassWord = this.txt_newVipPass.Text;
+            if (vipId == "")
             {
                 MessageBox.Show("VIP账号不能为空！", "错误提示");
             }
-            else if (str2 == "")
+            else if (passWord == "")
             {
                 MessageBox.Show("请输入VIP原始密码！", "错误提示");
             }
-            else if (str3 == "")
+            else if (newPassWord == "")
             {
                 MessageBox.Show("请输入VIP新密码！", "错误提示");
             }
@@ -201,27 +201,27 @@ namespace RenrenClicker
 
         private void ModifyPassWord()
         {
-            string str = this.txt_vipId.Text;
-            string str2 = this.txt_vipPass.Text;
-            string str3 = this.txt_newVipPass.Text;
+            string vipId = this.txt_vipId.Text;
+            string passWord = this.txt_vipPass.Text;
+            string newPassWord = this.txt_newVipPass.Text;
             this.pcode.SetEnabledWithDelegate(this.label_vip_submit, false);
-            string str4 = this.pcode.Transfer(PubCode.APIURL + "?Action=ModifyVipPass&userId=" + HttpUtility.UrlEncode(str) + "&passWord=" + HttpUtility.UrlEncode(str2) + "&newPassWord=" + HttpUtility.UrlEncode(str3), "", "GET", "", null, Encoding.UTF8);
-            if (str4 == "")
+            string reply = this.pcode.Transfer(PubCode.APIURL + "?Action=ModifyVipPass&userId=" + HttpUtility.UrlEncode(vipId) + "&passWord=" + HttpUtility.UrlEncode(passWord) + "&newPassWord=" + HttpUtility.UrlEncode(newPassWord), "", "GET", "", null, Encoding.UTF8);
+            if (reply == "")
             {
                 MessageBox.Show("服务器连接失败，请重试！", "错误提示");
                 this.pcode.SetEnabledWithDelegate(this.label_vip_submit, true);
             }
             else
             {
-                string[] strArray = str4.Split(new char[] { '#' });
-                if (strArray[0] != "true")
+                string[] parts = reply.Split(new char[] { '#' });
+                if (parts[0] != "true")
                 {
-                    MessageBox.Show(strArray[strArray.Length - 1], "错误提示");
+                    MessageBox.Show(parts[parts.Length - 1], "错误提示");
                     this.pcode.SetEnabledWithDelegate(this.label_vip_submit, true);
                 }
                 else
                 {
-                    MessageBox.Show(strArray[strArray.Length - 1], "成功提示");
+                    MessageBox.Show(parts[parts.Length - 1], "成功提示");
                     // Mono ignores Close on a disabled form; hiding ends the dialog.
                     this.pcode.SetVisibleWithDelegate(this, false);
                 }

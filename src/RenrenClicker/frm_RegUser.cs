@@ -120,13 +120,13 @@ namespace RenrenClicker
         private void Register()
         {
             this.pcode.SetEnabledWithDelegate(this.label_reg_submit, false);
-            string str = this.pcode.Transfer(PubCode.APIURL + "?Action=RegUser&regCode=" + HttpUtility.UrlEncode(this.txt_regCode.Text), "", "GET", "", null, Encoding.UTF8);
-            string[] strArray = str.Split(new char[] { '#' });
-            if (str == "")
+            string reply = this.pcode.Transfer(PubCode.APIURL + "?Action=RegUser&regCode=" + HttpUtility.UrlEncode(this.txt_regCode.Text), "", "GET", "", null, Encoding.UTF8);
+            string[] parts = reply.Split(new char[] { '#' });
+            if (reply == "")
             {
                 MessageBox.Show("服务器连接失败，请重试！", "错误提示");
             }
-            else if (strArray[0] == "true")
+            else if (parts[0] == "true")
             {
                 PubCode.isRegistered = true;
                 this.pcode.WriteToRegistry(@"ClickAider\", "lastVeryCode", DateTime.Now.ToString());
@@ -135,7 +135,7 @@ namespace RenrenClicker
             }
             else
             {
-                MessageBox.Show(strArray[strArray.Length - 1], "错误提示");
+                MessageBox.Show(parts[parts.Length - 1], "错误提示");
             }
             this.pcode.SetEnabledWithDelegate(this.label_reg_submit, true);
         }

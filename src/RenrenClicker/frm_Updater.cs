@@ -144,10 +144,10 @@ namespace RenrenClicker
             PubCode.currentUserCity = new Weather().getCityName();
             userWeather = new Weather().getCityWeather();
 
-            string localWeather = pcode.Transfer(PubCode.APIURL + "?Action=GetTotalUsers&userCity=" + HttpUtility.UrlEncode(PubCode.currentUserCity), "", "GET", "", null, Encoding.UTF8);
+            string userCounts = pcode.Transfer(PubCode.APIURL + "?Action=GetTotalUsers&userCity=" + HttpUtility.UrlEncode(PubCode.currentUserCity), "", "GET", "", null, Encoding.UTF8);
             // A reply such as 12:3400 yields 12 for the city and 3400 in total, while a null or
             // colon-free reply leaves userCityInfos empty.
-            string[] infos = (localWeather ?? "").Split(':');
+            string[] infos = (userCounts ?? "").Split(':');
 
             if (infos.Length > 1)
                 userCityInfos = "总用户" + infos[1] + "人，其中" + PubCode.currentUserCity + infos[0] + "人";
