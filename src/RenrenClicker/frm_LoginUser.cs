@@ -29,8 +29,8 @@ namespace RenrenClicker
         {
             this.InitializeComponent();
             this.panel_Main.Anchor = AnchorStyles.None;
-            this.pcode.DrawText(this.txt_login_userName, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 0x73, 70, 0xba, 0x18, "用户邮箱/手机号/用户名", this.panel_Main);
-            this.pcode.DrawText(this.txt_login_passWord, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 0x73, 110, 0xba, 0x18, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_login_userName, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 115, 70, 186, 24, "用户邮箱/手机号/用户名", this.panel_Main);
+            this.pcode.DrawText(this.txt_login_passWord, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 115, 110, 186, 24, "", this.panel_Main);
             this.txt_login_userName.Click += new EventHandler(this.txt_login_userName_Click);
             this.txt_login_passWord.PasswordChar = '●';
             string userName = this.pcode.ReadFromRegistry(@"SOFTWARE\ClickAider\User\", "userName");
@@ -209,13 +209,13 @@ namespace RenrenClicker
         private void label_MouseDown(object sender, MouseEventArgs e)
         {
             Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 0x4d, 0x8d);
+            label.BackColor = Color.FromArgb(0, 77, 141);
         }
 
         private void label_MouseUp(object sender, MouseEventArgs e)
         {
             Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 0x5e, 0xac);
+            label.BackColor = Color.FromArgb(0, 94, 172);
         }
 
         private void label_Paint(object sender, PaintEventArgs e)
@@ -223,15 +223,15 @@ namespace RenrenClicker
             Label label = (Label) sender;
             if (label.Enabled)
             {
-                if (label.BackColor == Color.FromArgb(0xec, 0xe9, 0xd8))
+                if (label.BackColor == Color.FromArgb(236, 233, 216))
                 {
-                    label.BackColor = Color.FromArgb(0, 0x5e, 0xac);
+                    label.BackColor = Color.FromArgb(0, 94, 172);
                 }
-                ControlPaint.DrawBorder(e.Graphics, label.ClientRectangle, Color.FromArgb(0xb8, 0xd4, 0xe8), 1, ButtonBorderStyle.Solid, Color.FromArgb(0xb8, 0xd4, 0xe8), 1, ButtonBorderStyle.Solid, Color.FromArgb(0x12, 70, 0x80), 1, ButtonBorderStyle.Solid, Color.FromArgb(0x12, 70, 0x80), 1, ButtonBorderStyle.Solid);
+                ControlPaint.DrawBorder(e.Graphics, label.ClientRectangle, Color.FromArgb(184, 212, 232), 1, ButtonBorderStyle.Solid, Color.FromArgb(184, 212, 232), 1, ButtonBorderStyle.Solid, Color.FromArgb(18, 70, 128), 1, ButtonBorderStyle.Solid, Color.FromArgb(18, 70, 128), 1, ButtonBorderStyle.Solid);
             }
             else
             {
-                label.BackColor = Color.FromArgb(0xec, 0xe9, 0xd8);
+                label.BackColor = Color.FromArgb(236, 233, 216);
             }
         }
 
@@ -242,7 +242,7 @@ namespace RenrenClicker
 
         private void panel_Border_Paint(object sender, PaintEventArgs e)
         {
-            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid);
+            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid);
         }
 
         private void txt_login_userName_Click(object sender, EventArgs e)

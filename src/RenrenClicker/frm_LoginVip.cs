@@ -28,8 +28,8 @@ namespace RenrenClicker
         {
             this.InitializeComponent();
             this.panel_Main.Anchor = AnchorStyles.None;
-            this.pcode.DrawText(this.txt_vipId, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 130, 0x16, 140, 0x18, PubCode.currentUserId, this.panel_Main);
-            this.pcode.DrawText(this.txt_vipPass, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 130, 0x36, 140, 0x18, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_vipId, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 130, 22, 140, 24, PubCode.currentUserId, this.panel_Main);
+            this.pcode.DrawText(this.txt_vipPass, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 130, 54, 140, 24, "", this.panel_Main);
             this.txt_vipPass.PasswordChar = '●';
             this.txt_vipId.Enabled = false;
             this.txt_vipPass.TabIndex = 1;
@@ -149,7 +149,7 @@ namespace RenrenClicker
 
         private void panel_Border_Paint(object sender, PaintEventArgs e)
         {
-            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid);
+            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid);
         }
     }
 }

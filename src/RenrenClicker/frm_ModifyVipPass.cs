@@ -27,10 +27,10 @@ namespace RenrenClicker
         {
             this.InitializeComponent();
             this.panel_Main.Anchor = AnchorStyles.None;
-            this.pcode.DrawText(this.txt_vipId, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 130, 0x16, 140, 0x18, "", this.panel_Main);
-            this.pcode.DrawText(this.txt_vipPass, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 130, 0x36, 140, 0x18, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_vipId, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 130, 22, 140, 24, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_vipPass, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 130, 54, 140, 24, "", this.panel_Main);
             this.txt_vipPass.PasswordChar = '●';
-            this.pcode.DrawText(this.txt_newVipPass, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 130, 0x56, 140, 0x18, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_newVipPass, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 130, 86, 140, 24, "", this.panel_Main);
             this.txt_newVipPass.PasswordChar = '●';
             this.txt_vipId.TabIndex = 1;
             this.txt_vipPass.TabIndex = 2;
@@ -146,13 +146,13 @@ namespace RenrenClicker
         private void label_MouseDown(object sender, MouseEventArgs e)
         {
             Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 0x4d, 0x8d);
+            label.BackColor = Color.FromArgb(0, 77, 141);
         }
 
         private void label_MouseUp(object sender, MouseEventArgs e)
         {
             Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 0x5e, 0xac);
+            label.BackColor = Color.FromArgb(0, 94, 172);
         }
 
         private void label_Paint(object sender, PaintEventArgs e)
@@ -160,15 +160,15 @@ namespace RenrenClicker
             Label label = (Label) sender;
             if (label.Enabled)
             {
-                if (label.BackColor == Color.FromArgb(0xec, 0xe9, 0xd8))
+                if (label.BackColor == Color.FromArgb(236, 233, 216))
                 {
-                    label.BackColor = Color.FromArgb(0, 0x5e, 0xac);
+                    label.BackColor = Color.FromArgb(0, 94, 172);
                 }
-                ControlPaint.DrawBorder(e.Graphics, label.ClientRectangle, Color.FromArgb(0xb8, 0xd4, 0xe8), 1, ButtonBorderStyle.Solid, Color.FromArgb(0xb8, 0xd4, 0xe8), 1, ButtonBorderStyle.Solid, Color.FromArgb(0x12, 70, 0x80), 1, ButtonBorderStyle.Solid, Color.FromArgb(0x12, 70, 0x80), 1, ButtonBorderStyle.Solid);
+                ControlPaint.DrawBorder(e.Graphics, label.ClientRectangle, Color.FromArgb(184, 212, 232), 1, ButtonBorderStyle.Solid, Color.FromArgb(184, 212, 232), 1, ButtonBorderStyle.Solid, Color.FromArgb(18, 70, 128), 1, ButtonBorderStyle.Solid, Color.FromArgb(18, 70, 128), 1, ButtonBorderStyle.Solid);
             }
             else
             {
-                label.BackColor = Color.FromArgb(0xec, 0xe9, 0xd8);
+                label.BackColor = Color.FromArgb(236, 233, 216);
             }
         }
 
@@ -230,7 +230,7 @@ namespace RenrenClicker
 
         private void panel_Border_Paint(object sender, PaintEventArgs e)
         {
-            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid);
+            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace RenrenClicker
         {
             this.InitializeComponent();
             this.panel_Main.Anchor = AnchorStyles.None;
-            this.pcode.DrawText(this.txt_regCode, Color.FromArgb(0xbd, 0xc7, 0xd8), Color.FromArgb(0x88, 0x88, 0x88), 100, 60, 200, 0x18, "", this.panel_Main);
+            this.pcode.DrawText(this.txt_regCode, Color.FromArgb(189, 199, 216), Color.FromArgb(136, 136, 136), 100, 60, 200, 24, "", this.panel_Main);
         }
 
         protected override void Dispose(bool disposing)
@@ -142,7 +142,7 @@ namespace RenrenClicker
 
         private void panel_Border_Paint(object sender, PaintEventArgs e)
         {
-            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 0x5e, 0xac), 1, ButtonBorderStyle.Solid);
+            ControlPaint.DrawBorder(e.Graphics, ((Panel) sender).ClientRectangle, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid, Color.FromArgb(0, 94, 172), 1, ButtonBorderStyle.Solid);
         }
     }
 }
