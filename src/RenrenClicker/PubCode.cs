@@ -142,7 +142,7 @@ namespace RenrenClicker
         public bool AgentLogin()
         {
             string reply = this.Transfer(APIURL + "?Action=AgentLogin&version=" + currentVersion, "", "GET", "", null, Encoding.UTF8);
-            return reply.Split(new char[] { '#' })[0] == "true";
+            return reply.Split('#')[0] == "true";
         }
     }
 }

@@ -314,7 +314,7 @@ namespace RenrenClicker
                     }
                     else
                     {
-                        string[] parts = reply.Split(new char[] { '#' });
+                        string[] parts = reply.Split('#');
                         if (parts[0] == "true")
                         {
                             PubCode.userType = "VIP";

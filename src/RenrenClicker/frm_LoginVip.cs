@@ -129,7 +129,7 @@ namespace RenrenClicker
         {
             this.pcode.SetEnabledWithDelegate(this.label_vip_submit, false);
             string reply = this.pcode.Transfer(PubCode.APIURL + "?Action=VipLogin&userId=" + HttpUtility.UrlEncode(this.txt_vipId.Text) + "&passWord=" + HttpUtility.UrlEncode(this.txt_vipPass.Text), "", "GET", "", null, Encoding.UTF8);
-            string[] parts = reply.Split(new char[] { '#' });
+            string[] parts = reply.Split('#');
             if (reply == "")
             {
                 MessageBox.Show("服务器连接失败，请重试！", "错误提示");

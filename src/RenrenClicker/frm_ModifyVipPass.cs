@@ -213,7 +213,7 @@ namespace RenrenClicker
             }
             else
             {
-                string[] parts = reply.Split(new char[] { '#' });
+                string[] parts = reply.Split('#');
                 if (parts[0] != "true")
                 {
                     MessageBox.Show(parts[parts.Length - 1], "错误提示");

@@ -121,7 +121,7 @@ namespace RenrenClicker
         {
             this.pcode.SetEnabledWithDelegate(this.label_reg_submit, false);
             string reply = this.pcode.Transfer(PubCode.APIURL + "?Action=RegUser&regCode=" + HttpUtility.UrlEncode(this.txt_regCode.Text), "", "GET", "", null, Encoding.UTF8);
-            string[] parts = reply.Split(new char[] { '#' });
+            string[] parts = reply.Split('#');
             if (reply == "")
             {
                 MessageBox.Show("服务器连接失败，请重试！", "错误提示");
