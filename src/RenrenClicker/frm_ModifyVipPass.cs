@@ -145,14 +145,12 @@ namespace RenrenClicker
 
         private void label_MouseDown(object sender, MouseEventArgs e)
         {
-            Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 77, 141);
+            ((Label) sender).BackColor = Color.FromArgb(0, 77, 141);
         }
 
         private void label_MouseUp(object sender, MouseEventArgs e)
         {
-            Label label = (Label) sender;
-            label.BackColor = Color.FromArgb(0, 94, 172);
+            ((Label) sender).BackColor = Color.FromArgb(0, 94, 172);
         }
 
         private void label_Paint(object sender, PaintEventArgs e)

@@ -44,7 +44,7 @@ namespace XPCtrl {
 			base.WndProc (ref m);
 
 			if (m.Msg == WM_PAINT || m.Msg == WM_ERASEBKGND || m.Msg == WM_NCPAINT) {
-				if ((this.BorderStyle == BorderStyle.FixedSingle)) {
+				if (this.BorderStyle == BorderStyle.FixedSingle) {
 					using (Graphics g = Graphics.FromHwnd(this.Handle)) {
 						using (Pen p = new Pen(this.BorderColor)) {
 							// Subtracting one keeps the edges inside the window: a 100 by 20 box
